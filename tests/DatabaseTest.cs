@@ -62,7 +62,7 @@ namespace QuaraNo.Cms.Geonames.Tests
             new ImportGeonamesTaskActivity { ImportFile = WriteFile(lines) }.ExecuteTask(Context);
         }
 
-        /// <summary>Two provinces and five places, through the import activities.</summary>
+        /// <summary>Two provinces and six places, through the import activities.</summary>
         protected void ImportNetherlands()
         {
             ImportAdmin1(WriteFile("NL.07\tNorth Holland\tNorth Holland\t2749879", "NL.11\tSouth Holland\tSouth Holland\t2743698"));
@@ -71,7 +71,8 @@ namespace QuaraNo.Cms.Geonames.Tests
                 Town(2754669, "Haarlem", "Harlem", 52.38084, 4.63683, "P", "PPL", "07"),
                 Town(2744118, "Zandvoort", "", 52.37167, 4.53333, "P", "PPL", "07"),
                 Town(2747373, "Den Haag", "'s-Gravenhage,The Hague", 52.07667, 4.29861, "P", "PPLG", "11"),
-                Town(2746331, "Texel", "", 53.05, 4.8, "T", "ISL", "00"));
+                Town(2746331, "Texel", "", 53.05, 4.8, "T", "ISL", "00"),
+                Town(2749234, "Oudeschild", "", 53.03917, 4.84722, "P", "PPL", "00"));
         }
     }
 }

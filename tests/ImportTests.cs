@@ -28,7 +28,7 @@ namespace QuaraNo.Cms.Geonames.Tests
             ImportNetherlands();
             ImportTowns(Town(2754669, "Haarlem-Centrum", "Harlem", 52.38084, 4.63683, "P", "PPL", "07"));
 
-            Assert.Equal(5L, Count("geonames_city"));
+            Assert.Equal(6L, Count("geonames_city"));
             using var helper = EntityHelper.Create();
             var haarlem = helper.FetchEntity<GeonamesCityEntity>(GeonamesCityFields.FkGeonames == 2754669u);
             var northHolland = helper.FetchEntity<GeonamesAdmin1CodeEntity>(GeonamesAdmin1CodeFields.Admin1Code == "NL.07");

@@ -30,6 +30,7 @@ namespace QuaraNo.Cms.Geonames.Tests
 
             var amsterdam = Handler.Query("amsterdam").Single();
             Assert.Equal(("Amsterdam", "North Holland", 52.37403f, 4.88969f), (amsterdam.Name, amsterdam.County, amsterdam.Latitude, amsterdam.Longitude));
+            Assert.Null(Handler.Query("oudeschild").Single().County);
             Assert.Empty(Search("texel"));
         }
 
