@@ -109,13 +109,11 @@ namespace QuaraNo.Cms.TrackMutations
     {
         private readonly MutationLoggerHelper loggerHelper;
 
+        /// <summary>The CMS hands in its scope factory; this stand-in has no use for it.</summary>
         protected DefaultMutationHandler(MutationLoggerHelper loggerHelper, IServiceScopeFactory serviceScopeFactory)
         {
             this.loggerHelper = loggerHelper;
-            ServiceScopeFactory = serviceScopeFactory;
         }
-
-        protected IServiceScopeFactory ServiceScopeFactory { get; }
 
         public abstract string IndexerHash { get; }
 
