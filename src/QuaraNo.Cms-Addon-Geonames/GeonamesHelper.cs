@@ -66,9 +66,9 @@ namespace QuaraNo.Cms.Geonames
 
         public FileCollectionBase GetFile(FileInfo importFile)
         {
-            var mimetypeType = MimetypeDetectionHelper.FindMimetype(importFile);
+            var mimetype = MimetypeDetectionHelper.FindMimetype(importFile);
 
-            switch (mimetypeType.eMimeType)
+            switch (mimetype.eMimeType)
             {
                 case eMimeType.MsExcel2007:
                 case eMimeType.MsExcel2003:
@@ -100,18 +100,18 @@ namespace QuaraNo.Cms.Geonames
             {
                 uint? fkGeonamesAdmin1 = record[3].To<uint?>();
                 if (fkGeonamesAdmin1.HasValue) {
-                    GeonamesAdmin1CodeEntity? geonamesCity =
+                    GeonamesAdmin1CodeEntity? geonamesAdmin1Code =
                         entityHelper.FetchEntity<GeonamesAdmin1CodeEntity>(
 						GeonamesAdmin1CodeFields.FkGeonamesAdmin1 == fkGeonamesAdmin1
 						) ?? new GeonamesAdmin1CodeEntity() { FkGeonamesAdmin1 = fkGeonamesAdmin1.Value};
 
-                    geonamesCity.Admin1Code = record[0].To<string>();
-                    geonamesCity.Description1 = record[1].To<string>();
-                    geonamesCity.Description2 = record[2].To<string>();
+                    geonamesAdmin1Code.Admin1Code = record[0].To<string>();
+                    geonamesAdmin1Code.Description1 = record[1].To<string>();
+                    geonamesAdmin1Code.Description2 = record[2].To<string>();
 
-                    if (geonamesCity.IsDirty)
+                    if (geonamesAdmin1Code.IsDirty)
                     {
-                        geonamesCity.Save(entityHelper);
+                        geonamesAdmin1Code.Save(entityHelper);
                     }
                     progressPercentage.Increment();
                 }
@@ -164,8 +164,8 @@ namespace QuaraNo.Cms.Geonames
                     geonamesCity.Timezone = record[17].To<string>();
                     geonamesCity.ModificationDate = record[18].To<DateTime?>();
 
-                    var countryCode = record[10].To<uint>();
-                    var admin1Code = $"nl.{countryCode:D2}".ToLower();
+                    var admin1Number = record[10].To<uint>();
+                    var admin1Code = $"nl.{admin1Number:D2}".ToLower();
                     geonamesCity.FkAdmin1Code = admin1Codes.ContainsKey(admin1Code) ? admin1Codes[admin1Code] : null;
 
                     if (geonamesCity.IsDirty)
