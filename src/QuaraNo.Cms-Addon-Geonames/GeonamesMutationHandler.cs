@@ -17,10 +17,10 @@ namespace QuaraNo.Cms.Geonames
 	{
 		public readonly LuceneModelIndexer<GeonamesCitySearchModel> Lucene;
 
-		public GeonamesMutationHandler(LuceneHelper luceneIndex, MutationLoggerHelper loggerHelper, IServiceScopeFactory serviceScopeFactory) 
+		public GeonamesMutationHandler(LuceneHelper luceneHelper, MutationLoggerHelper loggerHelper, IServiceScopeFactory serviceScopeFactory) 
 			: base(loggerHelper, serviceScopeFactory)
 		{
-			Lucene = luceneIndex.Get<GeonamesCitySearchModel>();
+			Lucene = luceneHelper.Get<GeonamesCitySearchModel>();
 		}
 
 		public override string IndexerHash => Lucene.IndexerHash();

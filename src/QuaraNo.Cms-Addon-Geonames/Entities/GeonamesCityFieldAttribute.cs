@@ -8,9 +8,9 @@ namespace QuaraNo.Cms.Geonames.Entities
   [AttributeUsage(AttributeTargets.Property, AllowMultiple=true)]
 	public class GeonamesCityFieldAttribute : EntityFieldReferenceAttribute
 	{
-    public GeonamesCityFieldAttribute(GeonamesCityFieldIndex field)
+    public GeonamesCityFieldAttribute(GeonamesCityFieldIndex fieldIndex)
     {
-      this.FieldIndex = field;
+      this.FieldIndex = fieldIndex;
     }
 
 

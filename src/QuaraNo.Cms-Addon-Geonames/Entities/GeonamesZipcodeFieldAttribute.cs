@@ -8,9 +8,9 @@ namespace QuaraNo.Cms.Geonames.Entities
   [AttributeUsage(AttributeTargets.Property, AllowMultiple=true)]
 	public class GeonamesZipcodeFieldAttribute : EntityFieldReferenceAttribute
 	{
-    public GeonamesZipcodeFieldAttribute(GeonamesZipcodeFieldIndex field)
+    public GeonamesZipcodeFieldAttribute(GeonamesZipcodeFieldIndex fieldIndex)
     {
-      this.FieldIndex = field;
+      this.FieldIndex = fieldIndex;
     }
 
 
