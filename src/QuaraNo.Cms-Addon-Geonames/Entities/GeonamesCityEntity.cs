@@ -25,7 +25,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (uint?)GetValue<uint?>( GeonamesCityFields.Id.Field );
+        return GetValue<uint?>( GeonamesCityFields.Id.Field );
       }
       set
       {
@@ -37,7 +37,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (uint?)GetValue<uint?>( GeonamesCityFields.FkGeonames.Field );
+        return GetValue<uint?>( GeonamesCityFields.FkGeonames.Field );
       }
       set
       {
@@ -49,7 +49,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (uint?)GetValue<uint?>( GeonamesCityFields.FkAdmin1Code.Field );
+        return GetValue<uint?>( GeonamesCityFields.FkAdmin1Code.Field );
       }
       set
       {
@@ -61,7 +61,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.Name.Field );
+        return GetValue<string>( GeonamesCityFields.Name.Field );
       }
       set
       {
@@ -73,7 +73,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.NameAscii.Field );
+        return GetValue<string>( GeonamesCityFields.NameAscii.Field );
       }
       set
       {
@@ -85,7 +85,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.NameAlternate.Field );
+        return GetValue<string>( GeonamesCityFields.NameAlternate.Field );
       }
       set
       {
@@ -97,7 +97,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (double?)GetValue<double?>( GeonamesCityFields.Latitude.Field );
+        return GetValue<double?>( GeonamesCityFields.Latitude.Field );
       }
       set
       {
@@ -109,7 +109,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (double?)GetValue<double?>( GeonamesCityFields.Longitude.Field );
+        return GetValue<double?>( GeonamesCityFields.Longitude.Field );
       }
       set
       {
@@ -121,7 +121,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.FeatureClass.Field );
+        return GetValue<string>( GeonamesCityFields.FeatureClass.Field );
       }
       set
       {
@@ -133,7 +133,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.FeatureCode.Field );
+        return GetValue<string>( GeonamesCityFields.FeatureCode.Field );
       }
       set
       {
@@ -145,7 +145,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.CountryCode.Field );
+        return GetValue<string>( GeonamesCityFields.CountryCode.Field );
       }
       set
       {
@@ -157,7 +157,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.Cc2.Field );
+        return GetValue<string>( GeonamesCityFields.Cc2.Field );
       }
       set
       {
@@ -169,7 +169,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.Admin1Code.Field );
+        return GetValue<string>( GeonamesCityFields.Admin1Code.Field );
       }
       set
       {
@@ -181,7 +181,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.Admin2Code.Field );
+        return GetValue<string>( GeonamesCityFields.Admin2Code.Field );
       }
       set
       {
@@ -193,7 +193,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.Admin3Code.Field );
+        return GetValue<string>( GeonamesCityFields.Admin3Code.Field );
       }
       set
       {
@@ -205,7 +205,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.Admin4Code.Field );
+        return GetValue<string>( GeonamesCityFields.Admin4Code.Field );
       }
       set
       {
@@ -217,7 +217,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.Population.Field );
+        return GetValue<string>( GeonamesCityFields.Population.Field );
       }
       set
       {
@@ -229,7 +229,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (int?)GetValue<int?>( GeonamesCityFields.Elevation.Field );
+        return GetValue<int?>( GeonamesCityFields.Elevation.Field );
       }
       set
       {
@@ -241,7 +241,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (int?)GetValue<int?>( GeonamesCityFields.Dem.Field );
+        return GetValue<int?>( GeonamesCityFields.Dem.Field );
       }
       set
       {
@@ -253,7 +253,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesCityFields.Timezone.Field );
+        return GetValue<string>( GeonamesCityFields.Timezone.Field );
       }
       set
       {
@@ -265,7 +265,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (DateTime?)GetValue<DateTime?>( GeonamesCityFields.ModificationDate.Field );
+        return GetValue<DateTime?>( GeonamesCityFields.ModificationDate.Field );
       }
       set
       {

@@ -23,7 +23,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (uint)GetValue<uint>( GeonamesZipcodeFields.Id.Field );
+        return GetValue<uint>( GeonamesZipcodeFields.Id.Field );
       }
       set
       {
@@ -35,7 +35,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesZipcodeFields.Cn.Field );
+        return GetValue<string>( GeonamesZipcodeFields.Cn.Field );
       }
       set
       {
@@ -47,7 +47,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (int?)GetValue<int?>( GeonamesZipcodeFields.Zipcode.Field );
+        return GetValue<int?>( GeonamesZipcodeFields.Zipcode.Field );
       }
       set
       {
@@ -59,7 +59,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesZipcodeFields.City.Field );
+        return GetValue<string>( GeonamesZipcodeFields.City.Field );
       }
       set
       {
@@ -71,7 +71,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (string)GetValue<string>( GeonamesZipcodeFields.State.Field );
+        return GetValue<string>( GeonamesZipcodeFields.State.Field );
       }
       set
       {
@@ -83,7 +83,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (double?)GetValue<double?>( GeonamesZipcodeFields.Latitude.Field );
+        return GetValue<double?>( GeonamesZipcodeFields.Latitude.Field );
       }
       set
       {
@@ -95,7 +95,7 @@ namespace QuaraNo.Cms.Geonames.Entities
     {
       get
       {
-        return (double?)GetValue<double?>( GeonamesZipcodeFields.Longitude.Field );
+        return GetValue<double?>( GeonamesZipcodeFields.Longitude.Field );
       }
       set
       {
