@@ -17,8 +17,6 @@ namespace QuaraNo.Cms.Geonames
 
         public bool ExecuteTask(CmsRequestContext requestContext)
         {
-            bool succeeded = false;
-
             if (this.ImportFile == null || !this.ImportFile.Exists)
             {
                 throw new Exception("Import file missing");
@@ -29,9 +27,8 @@ namespace QuaraNo.Cms.Geonames
                 helper.Transaction();
                 geonamesHelper.ImportAdmin1CodeFile(this, requestContext, helper, ImportFile);
                 helper.Commit();
-                succeeded = true;
             }
-            return succeeded;
+            return true;
         }
     }
 }

@@ -16,8 +16,6 @@ namespace QuaraNo.Cms.Geonames
 
         public bool ExecuteTask(CmsRequestContext requestContext)
         {
-            bool succeeded = false;
-
             if (this.ImportFile == null || !this.ImportFile.Exists)
             {
                 throw new Exception("Import file missing");
@@ -28,9 +26,8 @@ namespace QuaraNo.Cms.Geonames
                 helper.Transaction();
                 geonamesHelper.ImportFile(this, requestContext, helper, ImportFile);
                 helper.Commit();
-                succeeded = true;
             }
-            return succeeded;
+            return true;
         }
     }
 }
